@@ -22,3 +22,45 @@ public class StartTests {
         }
     }
 }
+
+public class FolderTests {
+    /// <summary>The folder dialog opens at the working folder; Enter takes it.</summary>
+    static string OpenFolder(PlayerRun run) {
+        var answer = Dialog.Answer("Open Data", null);
+        var output = run.Click("Canvas/Folder/Open");
+        answer.Wait();
+        return output + run.Send("show");
+    }
+
+    [Fact]
+    public void J2_OpenTakesAFolderWithLanguagesVoice_DemoInADemoPath() {
+        using (var data = new DataFolder("demo-data")) {
+            File.WriteAllText(data.Data + "Version.txt", "1");
+            using (var run = new PlayerRun(data.Data)) {
+                var shown = OpenFolder(run);
+                Assert.Equal(data.Data, File.ReadAllLines(data.Data + "MainFolder")[0]);
+                Assert.Contains("Voice @", shown);
+                Assert.Contains("text=\"Demo\"", shown);
+                Assert.DoesNotContain("Open @", shown);
+            }
+        }
+    }
+
+    [Fact]
+    public void J2_OtherFolderIsRefused_FolderThenCancelReturnsToVoice() {
+        using (var data = new DataFolder()) {
+            using (var run = new PlayerRun(data.Work)) {
+                run.Click("Canvas/Voice/Folder");
+                Assert.Contains("Cancel @", run.Show("Canvas/Folder"));
+                var shown = OpenFolder(run);
+                Assert.Contains("text=\"Incorrect folder.\"", shown);
+                Assert.Contains("Open @", shown);
+                Assert.Equal(data.Data, File.ReadAllLines(Path.Combine(data.Work, "MainFolder"))[0]);
+                run.Click("Canvas/Folder/Cancel");
+                shown = run.Send("show");
+                Assert.Contains("Voice @", shown);
+                Assert.DoesNotContain("Open @", shown);
+            }
+        }
+    }
+}
