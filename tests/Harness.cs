@@ -32,7 +32,7 @@ sealed class PlayerRun : IDisposable {
         process.StandardInput.WriteLine(command);
         return Read();
     }
-    public string Show(string path) { return Send("show \"" + path + "\""); }
+    public string Show(string path) { return Send("show \"" + path.TrimEnd('/') + "\""); }
     public string Click(string path) { return Send("click \"" + path + "\""); }
 
     string Read() {
