@@ -212,22 +212,17 @@ public class Location_CaseSound : MonoBehaviour, IPointerEnterHandler, IPointerE
             Main.CaseAdd(nameLocation, index);
             c = Main.GetCase(nameLocation, index);
             Main.caseMemory[c].note = true;
-            Main.countLocationNote++;
-            main.UpdateSoftInterface();
         }
         else {
-            // Removing a note subtracts 2 because the InterfaceUpdate below adds 1 back; adding
-            // one becomes +2 for the same reason.
-            if (Main.caseMemory[c].note == false) {
-                Main.countLocationNote++;
+            // Removing a note subtracts 1; adding one counts nothing here, because the
+            // InterfaceUpdate below counts every noted line.
+            if (Main.caseMemory[c].note == true) {
+                Main.countLocationNote--;
             }
-            else {
-                Main.countLocationNote-=2;
-            }
-            main.UpdateSoftInterface();
             Main.caseMemory[c].note = !Main.caseMemory[c].note;
         }
         InterfaceUpdate();
+        main.UpdateSoftInterface();
     }
 
     public void SoundNewLoad(string _positionFile) {
