@@ -625,9 +625,8 @@ public class MainLocation : MonoBehaviour
     //Воспроиведение выбранного снаружи звука - звука в плеере
     public void PlaySound(AudioClip sound)
     {
-        // Every new clip clears the one-time flag. DragDrop sets it after starting playback,
-        // because the clip loads asynchronously and reaches PlaySound after DragDrop has returned.
-        playOrderOneTime = false;   //режим воспроиведения подряд - выключен для того, чтобы после закончившегося звука программа не зациклилась и не включала воспроиведение следующего звука                              
+        // The one-time flag is left as it is: PlayDialogue clears it, and DragDrop sets it after
+        // that, so a dropped file plays once although its clip reaches PlaySound a frame later.
 
         //Включение плеера
         soundPlay = true;
@@ -878,9 +877,8 @@ public class MainLocation : MonoBehaviour
             List<string> soundFilesList = new List<string>();
             for (int i = 0; i < soundFiles.Length; i++)
             {
-                // The path prefix is removed together with a backslash separator, which matches
-                // the paths Directory.GetFiles returns on Windows.
-                soundFiles[i] = soundFiles[i].Replace(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "\\", "");
+                // Only the bare file name is kept, whatever separator Directory.GetFiles uses.
+                soundFiles[i] = Path.GetFileName(soundFiles[i]);
                 soundFilesList.Add(soundFiles[i].Replace(".ogg", ""));
             }
             // Names are sorted as strings, so "10" comes before "9".
