@@ -57,7 +57,7 @@ static class Dialog {
         return Task.Run(() => {
             Xdo("search --sync --name \"^" + title + "$\"");
             System.Threading.Thread.Sleep(700);
-            if (text != null) Xdo("type --delay 10 \"" + text + "\"");
+            if (text != null) Xdo("key ctrl+a type --delay 10 \"" + text.Replace("\"", "\\\"") + "\"");
             Xdo("key " + (cancel ? "Escape" : "Return"));
         });
     }
