@@ -137,7 +137,7 @@ public static class Program {
         Wait(holdSeconds);
         Send<IPointerUpHandler>(g, h => h.OnPointerUp(pointer));
         Send<IPointerExitHandler>(g, h => h.OnPointerExit(pointer));
-        for (var t = g.transform; t != null; t = t.parent) {
+        for (var t = g.transform; t != null && g.activeInHierarchy; t = t.parent) {
             var button = t.GetComponent<Button>();
             if (button != null) { button.onClick.Invoke(); return; }
         }

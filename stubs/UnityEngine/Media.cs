@@ -101,20 +101,15 @@ namespace UnityEngine {
 
     public sealed class Sprite : Object {
         public Rect rect { get; private set; }
-        public Texture2D texture { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
-            return new Sprite { texture = texture, rect = rect, name = texture.name };
+            return new Sprite { rect = rect, name = texture.name };
         }
     }
 
-    /// <summary>Reads a local file or file URI at once.</summary>
-    public sealed class WWW : CustomYieldInstruction, IDisposable {
-        readonly byte[] bytes = new byte[0];
-        public string error { get; private set; }
-        public WWW(string url) {
-            try { bytes = File.ReadAllBytes(new Uri(url).LocalPath); }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is UriFormatException) { error = e.Message; }
-        }
+    /// <summary>Reads a local file URI at once.</summary>
+    public sealed class WWW : CustomYieldInstruction {
+        readonly byte[] bytes;
+        public WWW(string url) { bytes = File.ReadAllBytes(new Uri(url).LocalPath); }
         public override bool keepWaiting { get { return false; } }
         public string text { get { return new StreamReader(new MemoryStream(bytes), Encoding.UTF8).ReadToEnd(); } }
         public Texture2D texture {
@@ -124,6 +119,5 @@ namespace UnityEngine {
                 return t;
             }
         }
-        public void Dispose() { }
     }
 }

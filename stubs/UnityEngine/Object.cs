@@ -82,7 +82,7 @@ namespace UnityEngine {
     /// The object tree. Every GameObject's transform is a RectTransform; position is the parent's
     /// position plus anchoredPosition, a root starting at (0, Screen.height).
     /// </summary>
-    public class Transform : Component, IEnumerable {
+    public class Transform : Component {
         [NonSerialized] internal Transform parentTransform;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
 
@@ -117,7 +117,6 @@ namespace UnityEngine {
                 return new Vector3(origin.x + own.x, origin.y + own.y, 0);
             }
         }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 
     public sealed class RectTransform : Transform {
@@ -144,11 +143,8 @@ namespace UnityEngine {
     public sealed class Coroutine { }
     public class YieldInstruction { }
     public class AsyncOperation : YieldInstruction { public bool isDone { get; internal set; } }
-    public abstract class CustomYieldInstruction : IEnumerator {
+    public abstract class CustomYieldInstruction {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
