@@ -55,14 +55,18 @@ static class Dialog {
     /// <summary>Answers the next real dialog with this title: types the text (if any) and Enter, or Escape to cancel.</summary>
     public static Task Answer(string title, string text, bool cancel = false) {
         return Task.Run(() => {
-            Xdo("search --sync --name \"^" + title + "$\"");
+            for (int tries = 0; tries < 150 && Xdo("search --name \"^" + title + "$\"") != 0; tries++) System.Threading.Thread.Sleep(200);
             System.Threading.Thread.Sleep(700);
             if (text != null) Xdo("key ctrl+a type --delay 10 \"" + text.Replace("\"", "\\\"") + "\"");
             Xdo("key " + (cancel ? "Escape" : "Return"));
         });
     }
-    static void Xdo(string args) {
-        using (var p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false })) p.WaitForExit();
+    static int Xdo(string args) {
+        using (var p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true })) {
+            p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return p.ExitCode;
+        }
     }
 }
 
