@@ -34,9 +34,6 @@ namespace UnityEngine {
                 if (m != null) { Call(b, m, null); return; }
             }
         }
-        static bool Has(MonoBehaviour b, string name) {
-            return b.GetType().GetMethod(name, Members, null, Type.EmptyTypes, null) != null;
-        }
 
         /// <summary>Awake when first active, OnEnable / OnDisable on each change, down the hierarchy.</summary>
         internal static void Refresh(GameObject go) {
@@ -59,7 +56,7 @@ namespace UnityEngine {
             foreach (var c in b.coroutines) (c as IDisposable)?.Dispose();
             b.coroutines.Clear();
         }
-        internal static bool Step(MonoBehaviour owner, IEnumerator routine) {
+        internal static bool Step(IEnumerator routine) {
             bool more = false;
             Run(() => more = routine.MoveNext());
             if (!more) (routine as IDisposable)?.Dispose();
@@ -85,11 +82,11 @@ namespace UnityEngine {
             foreach (var b in behaviours.ToList()) {
                 foreach (var routine in b.coroutines.ToList()) {
                     if (!b.live || !b.coroutines.Contains(routine) || !Done(routine.Current)) continue;
-                    if (!Step(b, routine)) b.coroutines.Remove(routine);
+                    if (!Step(routine)) b.coroutines.Remove(routine);
                 }
             }
             foreach (var b in behaviours.ToList()) {
-                if (b.live && b.enabled && Has(b, "OnGUI")) Call(b, "OnGUI");
+                if (b.live && b.enabled) Call(b, "OnGUI");
             }
             Input.EndFrame();
             var queue = destroyQueue.ToList();

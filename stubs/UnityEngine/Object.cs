@@ -135,7 +135,7 @@ namespace UnityEngine {
         public MonoBehaviour() { Host.behaviours.Add(this); }
         /// <summary>Runs to the first yield at once; the host resumes it after the Updates of each frame.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) {
-            if (Host.Step(this, routine)) coroutines.Add(routine);
+            if (Host.Step(routine)) coroutines.Add(routine);
             return new Coroutine();
         }
     }
