@@ -160,10 +160,7 @@ namespace UnityEngine {
                     f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
                 }
             }
-            roots.Remove(clone);
-            clone.transform.parentTransform = parent;
-            if (parent != null) parent.children.Add(clone.transform); else roots.Add(clone);
-            Refresh(clone);
+            clone.transform.SetParent(parent);
             return clone;
         }
         static GameObject CloneTree(GameObject original, string name, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs) {
@@ -180,10 +177,7 @@ namespace UnityEngine {
                 pairs.Add(new KeyValuePair<Component, Component>(c, copy));
             }
             foreach (var child in original.transform.children) {
-                var childClone = CloneTree(child.gameObject, child.gameObject.name, map, pairs);
-                roots.Remove(childClone);
-                childClone.transform.parentTransform = clone.transform;
-                clone.transform.children.Add(childClone.transform);
+                CloneTree(child.gameObject, child.gameObject.name, map, pairs).transform.Link(clone.transform);
             }
             return clone;
         }

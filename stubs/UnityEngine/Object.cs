@@ -88,10 +88,14 @@ namespace UnityEngine {
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public void SetParent(Transform newParent) {
+            Link(newParent);
+            Host.Refresh(go);
+        }
+        /// <summary>Moves this under the new parent (null: a root) without the lifecycle calls.</summary>
+        internal void Link(Transform newParent) {
             if (parentTransform != null) parentTransform.children.Remove(this); else Host.roots.Remove(go);
             parentTransform = newParent;
             if (newParent != null) newParent.children.Add(this); else Host.roots.Add(go);
-            Host.Refresh(go);
         }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
