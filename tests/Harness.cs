@@ -34,6 +34,15 @@ sealed class PlayerRun : IDisposable {
     }
     public string Show(string path) { return Send("show \"" + path.TrimEnd('/') + "\""); }
     public string Click(string path) { return Send("click \"" + path + "\""); }
+    /// <summary>A click that opens a real dialog, answered with the text (if any) and Enter, or Escape to cancel.</summary>
+    public string Click(string path, string dialogTitle, string answer, bool cancel = false) {
+        process.StandardInput.WriteLine("click \"" + path + "\"");
+        var reading = Task.Run(() => Read());
+        Dialog.WaitFor(dialogTitle);
+        // Keys sent before the dialog takes them are lost: answer again while the click has not returned.
+        for (int answers = 0; answers < 5 && !reading.Wait(answers == 0 ? 700 : 3000); answers++) Dialog.Answer(answer, cancel);
+        return reading.Result;
+    }
 
     string Read() {
         var output = new StringBuilder();
@@ -52,14 +61,12 @@ sealed class PlayerRun : IDisposable {
 }
 
 static class Dialog {
-    /// <summary>Answers the next real dialog with this title: types the text (if any) and Enter, or Escape to cancel.</summary>
-    public static Task Answer(string title, string text, bool cancel = false) {
-        return Task.Run(() => {
-            for (int tries = 0; tries < 150 && Xdo("search --name \"^" + title + "$\"") != 0; tries++) System.Threading.Thread.Sleep(200);
-            System.Threading.Thread.Sleep(700);
-            if (text != null) Xdo("key ctrl+a type --delay 10 \"" + text.Replace("\"", "\\\"") + "\"");
-            Xdo("key " + (cancel ? "Escape" : "Return"));
-        });
+    public static void WaitFor(string title) {
+        for (int tries = 0; tries < 150 && Xdo("search --onlyvisible --name \"^" + title + "$\"") != 0; tries++) System.Threading.Thread.Sleep(200);
+    }
+    public static void Answer(string text, bool cancel) {
+        if (text != null) Xdo("key ctrl+a type --delay 10 \"" + text.Replace("\"", "\\\"") + "\"");
+        Xdo("key " + (cancel ? "Escape" : "Return"));
     }
     static int Xdo(string args) {
         using (var p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true })) {

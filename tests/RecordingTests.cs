@@ -8,10 +8,7 @@ using static LocationTests;
 
 public class RecordingTests {
     static string LoadThroughDialog(PlayerRun run, string line, string file, bool cancel = false) {
-        var answer = Dialog.Answer("Open file", file, cancel);
-        var output = run.Click(Row(line) + "/Play");
-        answer.Wait();
-        return output;
+        return run.Click(Row(line) + "/Play", "Open file", file, cancel);
     }
 
     [Fact]

@@ -4,9 +4,7 @@ using Xunit;
 
 public class SampleTests {
     static string ClickThroughDialog(PlayerRun run, string sample, string title, string answer, bool cancel = false) {
-        var dialog = Dialog.Answer(title, answer, cancel);
-        run.Click("Canvas/" + sample);
-        dialog.Wait();
+        run.Click("Canvas/" + sample, title, answer, cancel);
         run.Send("wait 0.1");
         return Shown.Line(run.Show("Canvas/" + sample), "Output");
     }

@@ -26,10 +26,7 @@ public class StartTests {
 public class FolderTests {
     /// <summary>The folder dialog opens at the working folder; Enter takes it.</summary>
     static string OpenFolder(PlayerRun run) {
-        var answer = Dialog.Answer("Open Data", null);
-        var output = run.Click("Canvas/Folder/Open");
-        answer.Wait();
-        return output + run.Send("show");
+        return run.Click("Canvas/Folder/Open", "Open Data", null) + run.Send("show");
     }
 
     [Fact]
