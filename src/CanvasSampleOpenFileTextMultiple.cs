@@ -40,6 +40,7 @@ public class CanvasSampleOpenFileTextMultiple : MonoBehaviour, IPointerDownHandl
             // Waits until this file is fully read, so the texts join in selection order.
             yield return loader;
             outputText += loader.text;
+            loader.Dispose();
         }
 
         output.text = outputText;

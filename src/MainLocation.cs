@@ -583,6 +583,9 @@ public class MainLocation : MonoBehaviour
         casePlay = objectsCases[indexCase].GetComponent<Location_CaseSound>();
         textIndexSound.text = index.ToString();
 
+        // The player waits while the clip loads, so Update does not take the silence for the end
+        // of this clip and move on again. PlaySound turns it back on.
+        soundPlay = false;
         StartCoroutine(LoadVoiceFileNow(index));        
     }
 
@@ -698,24 +701,33 @@ public class MainLocation : MonoBehaviour
             // its file name.
             if (soundReplaceIndex != -1) //мы замещаем файл другим файлом, в текущем языке
             {
-                bool reChange = false;
-                if (File.Exists(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + _index.ToString() + ".ogg"))
+                // A case swapped with itself, or one whose recording is gone, has nothing to move.
+                if (soundReplaceIndex != _index && File.Exists(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + soundReplaceIndex.ToString() + ".ogg"))
                 {
-                    reChange = true;
-                    // An existing target is parked under the relative name "re" so the two files
-                    // can swap. The name resolves against the process working directory.
-                    File.Move(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + _index.ToString() + ".ogg", "re");
-                }
-                File.Move(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + soundReplaceIndex.ToString() + ".ogg", Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + _index.ToString() + ".ogg");
-                if (reChange)
-                {
-                    File.Move("re", Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + soundReplaceIndex.ToString() + ".ogg");
+                    bool reChange = false;
+                    if (File.Exists(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + _index.ToString() + ".ogg"))
+                    {
+                        reChange = true;
+                        // An existing target is parked under the relative name "re" so the two files
+                        // can swap. The name resolves against the process working directory.
+                        File.Move(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + _index.ToString() + ".ogg", "re");
+                    }
+                    File.Move(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + soundReplaceIndex.ToString() + ".ogg", Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + _index.ToString() + ".ogg");
+                    if (reChange)
+                    {
+                        File.Move("re", Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + soundReplaceIndex.ToString() + ".ogg");
+                    }
                 }
             }
             else //мы замещаем файл файлом из другой папки
             {
-                // The "other" case is removed before its file is renamed into a dialogue slot.
+                // The "other" case is removed before its file is renamed into a dialogue slot, in
+                // place of the slot's own recording, if it has one.
                 OtherSoundUseNormal(soundReplaceLocation);
+                if (File.Exists(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + _index.ToString() + ".ogg")) //удаляем там, куда перемещяем, если там уже есть файл
+                {
+                    File.Delete(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + _index.ToString() + ".ogg");
+                }
                 File.Move(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + soundReplaceLocation, Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString() + "/" + _index.ToString() + ".ogg");
             }
             soundReplaceLocation = null;

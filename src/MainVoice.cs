@@ -187,8 +187,8 @@ public class MainVoice : MonoBehaviour
         string[] texts = File.ReadAllLines(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/Voice.txt");
         for (int a = 0; a < texts.Length; a++)
         {
-            // The template lines are skipped and get no row.
-            if (texts[a] != "Example or Example-https://" && texts[a] != "...")
+            // The template lines and empty lines are skipped and get no row.
+            if (texts[a] != "Example or Example-https://" && texts[a] != "..." && texts[a] != "")
             {
                 GameObject newObj = Instantiate(textInfo, textInfo.transform.parent);
                 newObj.GetComponent<RectTransform>().anchoredPosition = new Vector2(textInfo.GetComponent<RectTransform>().anchoredPosition.x, -infoContent.sizeDelta.y);
@@ -201,7 +201,7 @@ public class MainVoice : MonoBehaviour
                 {
                     urlText = texts[a];
                 }
-                newObj.GetComponent<MainVoice_CaseInfo>().StartComponent(this, casesInfo.Count, urlText);
+                newObj.GetComponent<MainVoice_CaseInfo>().StartComponent(this, casesInfo.Count, urlText, texts[a].Substring(urlText.Length));
                 newObj.SetActive(true);
                 casesInfo.Add(newObj);
 
@@ -381,16 +381,22 @@ public class MainVoice : MonoBehaviour
             Directory.CreateDirectory(Main.mainPathData + "LanguagesVoice/" + _name + "/LocationDialogue Location20");
         }
 
-        // StreamWriter overwrites these files if a pack with this name already exists. Voice.txt
-        // starts with a single empty line.
-        using (StreamWriter outputFile = new StreamWriter(Main.mainPathData + "LanguagesVoice/" + _name + "/AlternativeName.txt"))
+        // A pack with this name keeps its files. A new pack's Voice.txt starts with a single empty
+        // line.
+        if (!File.Exists(Main.mainPathData + "LanguagesVoice/" + _name + "/AlternativeName.txt"))
         {
-            outputFile.WriteLine(_name);
+            using (StreamWriter outputFile = new StreamWriter(Main.mainPathData + "LanguagesVoice/" + _name + "/AlternativeName.txt"))
+            {
+                outputFile.WriteLine(_name);
+            }
         }
 
-        using (StreamWriter outputFile = new StreamWriter(Main.mainPathData + "LanguagesVoice/" + _name + "/Voice.txt"))
+        if (!File.Exists(Main.mainPathData + "LanguagesVoice/" + _name + "/Voice.txt"))
         {
-            outputFile.WriteLine("");
+            using (StreamWriter outputFile = new StreamWriter(Main.mainPathData + "LanguagesVoice/" + _name + "/Voice.txt"))
+            {
+                outputFile.WriteLine("");
+            }
         }
 
         UpdateCases();

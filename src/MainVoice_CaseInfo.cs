@@ -9,22 +9,24 @@ public class MainVoice_CaseInfo : MonoBehaviour
 {
     MainVoice main;
     int indexLine;
+    string link; // the line's "-https://..." part: not shown, saved back after the text
 
     [SerializeField] GameObject buttonApplyEdit;
     [SerializeField] GameObject buttonEdit;
     [SerializeField] Text text;
     [SerializeField] InputField input;
 
-    public void StartComponent(MainVoice _main, int _index, string _text)
+    public void StartComponent(MainVoice _main, int _index, string _text, string _link = "")
     {
         main = _main;
+        link = _link;
         // The index is this row's position in casesInfo when it was created.
         indexLine = _index;
         text.text = _text;
     }
     public string GetText()
     {
-        return text.text;
+        return text.text + link;
     }
     public void ButtonDeleteLine()
     {

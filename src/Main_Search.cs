@@ -118,6 +118,7 @@ public class FileDragAndDrop : MonoBehaviour {
     }
     private void OnDisable() {
         B83.Win32.UnityDragAndDropHook.UninstallHook();
+        B83.Win32.UnityDragAndDropHook.OnDroppedFiles -= OnFiles;
     }
     /// <summary>
     /// Only the first dropped file is used. It passes if ".ogg" appears anywhere in its path, in
@@ -164,6 +165,7 @@ public class CanvasSampleOpenFileImage : MonoBehaviour, IPointerDownHandler
         var loader = new WWW(url);
         yield return loader;
         output.texture = loader.texture;
+        loader.Dispose();
     }
 }
 [RequireComponent(typeof(Button))]
@@ -193,5 +195,6 @@ public class CanvasSampleOpenFileText : MonoBehaviour, IPointerDownHandler
         var loader = new WWW(url);
         yield return loader;
         output.text = loader.text;
+        loader.Dispose();
     }
 }

@@ -53,7 +53,7 @@ public class RecordingTests {
     }
 
     [Fact]
-    public void J14_ReplaceSwapsOrMovesRecordings_CancelMovesNothing() {
+    public void J14_ReplaceSwapsOrMovesRecordings_CancelOrAGoneSourceMovesNothing() {
         using (var data = new DataFolder())
         using (var run = data.OpenLocation()) {
             var longBytes = File.ReadAllBytes(data.Recording("2"));
@@ -76,11 +76,17 @@ public class RecordingTests {
             Assert.Equal(shortBytes, File.ReadAllBytes(data.Recording("2")));
             Assert.False(File.Exists(data.Recording("10")));
             Assert.Contains("Button Replace @", run.Show(Row("2")));
+
+            run.Click(Row("12") + "/Button Replace");
+            File.Delete(data.Recording("12"));
+            run.Click(Row("2") + "/Button Replace");
+            Assert.Equal(shortBytes, File.ReadAllBytes(data.Recording("2")));
+            Assert.DoesNotContain("ReplaceSound @", run.Show("Canvas/Location"));
         }
     }
 
     [Fact]
-    public void J15_OtherSoundsListsUnmatchedFiles_PlayAndReplaceIntoARow() {
+    public void J15_OtherSoundsListsUnmatchedFiles_PlayAndReplaceIntoARowWithOrWithoutARecording() {
         using (var data = new DataFolder())
         using (var run = data.OpenLocation()) {
             run.Click("Canvas/Location/Tools/Tool1");
@@ -99,6 +105,12 @@ public class RecordingTests {
             Assert.True(File.Exists(data.Recording("10")));
             Assert.False(File.Exists(data.Recording("aa-extra")));
             Assert.Equal(new[] { "zz-extra" }, Shown.Texts(run.Show(Other)));
+
+            run.Click(Other + "Row(Clone)[zz-extra]/Replace");
+            run.Click(Row("2") + "/Button Replace");
+            Assert.Equal(File.ReadAllBytes(DataFolder.TestData("short.ogg")), File.ReadAllBytes(data.Recording("2")));
+            Assert.Empty(Shown.Texts(run.Show(Other)));
+            Assert.DoesNotContain("ReplaceSound @", run.Show("Canvas/Location"));
         }
     }
 

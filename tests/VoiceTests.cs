@@ -101,7 +101,7 @@ public class VoiceTests {
     }
 
     [Fact]
-    public void J6_CreditEditsAreSavedAsShown() {
+    public void J6_CreditEditsAreSavedAsShown_KeepingLinks() {
         using (var data = new DataFolder()) {
             var voiceText = data.Data + "LanguagesVoice/Alpha/Voice.txt";
             using (var run = new PlayerRun(data.Work)) {
@@ -112,11 +112,11 @@ public class VoiceTests {
                 run.Click(Credits + "Line(Clone)[New text...]/Edit");
                 run.Send("type \"" + Credits + "Line(Clone)[New text...]/Input\" \"Music: Dan\"");
                 run.Click(Credits + "Line(Clone)[Music: Dan]/Apply");
-                Assert.Equal(new[] { "Voice: Anna", "Sound: Bob", "Music: Dan" }, File.ReadAllLines(voiceText));
+                Assert.Equal(new[] { "Voice: Anna-https://example.org", "Sound: Bob", "Music: Dan" }, File.ReadAllLines(voiceText));
                 run.Click(Credits + "Line(Clone)[Sound: Bob]/Edit");
                 run.Send("type \"" + Credits + "Line(Clone)[Sound: Bob]/Input\" \"Sound: Eve\"");
                 run.Click(Credits + "Line(Clone)[Sound: Eve]/Apply");
-                Assert.Equal(new[] { "Voice: Anna", "Sound: Eve", "Music: Dan" }, File.ReadAllLines(voiceText));
+                Assert.Equal(new[] { "Voice: Anna-https://example.org", "Sound: Eve", "Music: Dan" }, File.ReadAllLines(voiceText));
                 run.Click(Credits + "Line(Clone)[Voice: Anna]/Delete");
                 Assert.Equal(new[] { "Sound: Eve", "Music: Dan" }, File.ReadAllLines(voiceText));
                 Assert.Equal(new[] { "Sound: Eve", "Music: Dan" }, Shown.Texts(run.Show("Canvas/Voice/Credits")).Where(t => t.Contains(":")));

@@ -107,10 +107,11 @@ namespace UnityEngine {
     }
 
     /// <summary>Reads a local file URI at once.</summary>
-    public sealed class WWW : CustomYieldInstruction {
+    public sealed class WWW : CustomYieldInstruction, IDisposable {
         readonly byte[] bytes;
         public WWW(string url) { bytes = File.ReadAllBytes(new Uri(url).LocalPath); }
         public override bool keepWaiting { get { return false; } }
+        public void Dispose() { }
         public string text { get { return new StreamReader(new MemoryStream(bytes), Encoding.UTF8).ReadToEnd(); } }
         public Texture2D texture {
             get {
