@@ -31,15 +31,15 @@ public class Interface_Button : MonoBehaviour, IPointerEnterHandler, IPointerExi
     private bool mouse; // курсор находится на кнопке
     private Image img;
     private Color colorButton;
-    private bool fs;
+    private bool started;
 
     /// <summary>
-    /// The fs flag lets ColorChange run this setup early, so a color set before Start is not
+    /// The started flag lets ColorChange run this setup early, so a color set before Start is not
     /// overwritten by the button's original color.
     /// </summary>
     private void Start() {
-        if (fs == false) {
-            fs = true;
+        if (started == false) {
+            started = true;
 
             img = GetComponent<Image>();
             colorButton = GetComponent<Image>().color;
@@ -149,7 +149,7 @@ public class Interface_Button : MonoBehaviour, IPointerEnterHandler, IPointerExi
 
     public void ColorChange(Color _color) {
         // Needed because img is assigned only in Start.
-        if (fs == false) Start();
+        if (started == false) Start();
         colorButton = _color;
         img.color = new Color(Mathf.Clamp(_color.r - 0.2f, 0f, 1f), Mathf.Clamp(_color.g - 0.2f, 0f, 1f), Mathf.Clamp(_color.b - 0.2f, 0f, 1f), 1);
     }

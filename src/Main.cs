@@ -39,10 +39,10 @@ public class Main : MonoBehaviour {
     public static List<CaseMemory> caseMemory;
     public static List<CaseMemory> caseOtherMemory;
     public static AnimationCurve[] animationCurves;
-    public static GameObject obejctError;
+    public static GameObject objectError;
     public static PointerEventData eventData;
     public static float eventDataStopDrag;
-    bool helperH;
+    bool helperLeft;
     List<GameObject> objectsError;
     float timeClear;
     public static bool isDemo;
@@ -61,7 +61,7 @@ public class Main : MonoBehaviour {
         buttonOn = exampleButtonOn;
         buttonOff = exampleButtonOff;
         animationCurves = animations;
-        obejctError = error;
+        objectError = error;
         location = -1;
         caseMemory = new List<CaseMemory>();
         caseOtherMemory = new List<CaseMemory>();
@@ -131,7 +131,7 @@ public class Main : MonoBehaviour {
     public static void Error(string _text){
         // Clones the template under the template's own parent. The template itself is never shown
         // or changed here.
-        Instantiate(obejctError, obejctError.transform.parent).GetComponent<Interface_Error>().StartComponent(_text);
+        Instantiate(objectError, objectError.transform.parent).GetComponent<Interface_Error>().StartComponent(_text);
     }
     public static void InputText (Component _component, string _functionName, string _functionCancel) {
         inputText.OpenComponent(_component, _functionName, _functionCancel);
@@ -265,14 +265,14 @@ public class Main : MonoBehaviour {
             // The sprite is swapped only when the side changes.
             if (_position.x + helperText.transform.parent.GetComponent<RectTransform>().sizeDelta.x > Screen.width){
                 _position = new Vector2(_position.x - helperText.transform.parent.GetComponent<RectTransform>().sizeDelta.x, _position.y);
-                if (!helperH){
+                if (!helperLeft){
                     helperText.transform.parent.GetComponent<Image>().sprite = helperSpriteLeft;
-                    helperH = true;
+                    helperLeft = true;
                 }
             }else{
-                if (helperH){
+                if (helperLeft){
                     helperText.transform.parent.GetComponent<Image>().sprite = helperSpriteRight;
-                    helperH = false;
+                    helperLeft = false;
                 }
             }
             // GUI mouse y grows downward, so it is negated here.
