@@ -192,16 +192,16 @@ public class MainVoice : MonoBehaviour
             {
                 GameObject newObj = Instantiate(textInfo, textInfo.transform.parent);
                 newObj.GetComponent<RectTransform>().anchoredPosition = new Vector2(textInfo.GetComponent<RectTransform>().anchoredPosition.x, -infoContent.sizeDelta.y);
-                string urlText;
+                string lineText;
                 if (texts[a].Contains("-https://"))
                 {
-                    urlText = texts[a].Substring(0, texts[a].IndexOf("-https://"));
+                    lineText = texts[a].Substring(0, texts[a].IndexOf("-https://"));
                 }
                 else
                 {
-                    urlText = texts[a];
+                    lineText = texts[a];
                 }
-                newObj.GetComponent<MainVoice_CaseInfo>().StartComponent(this, casesInfo.Count, urlText, texts[a].Substring(urlText.Length));
+                newObj.GetComponent<MainVoice_CaseInfo>().StartComponent(this, casesInfo.Count, lineText, texts[a].Substring(lineText.Length));
                 newObj.SetActive(true);
                 casesInfo.Add(newObj);
 
@@ -247,22 +247,22 @@ public class MainVoice : MonoBehaviour
 
         // Lines are joined with "\n" and no newline at the end. WriteLine then adds one final line
         // terminator. With no rows, the file holds just that terminator.
-        string rts = "";
+        string fileText = "";
         for (int a = 0; a < newLines.Count; a++)
         {
             if (a != newLines.Count - 1)
             {
-                rts += newLines[a] + "\n";
+                fileText += newLines[a] + "\n";
             }
             else
             {
-                rts += newLines[a];
+                fileText += newLines[a];
             }
         }
         // The whole file is overwritten each time.
         using (StreamWriter outputFile = new StreamWriter(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/Voice.txt"))
         {
-            outputFile.WriteLine(rts);
+            outputFile.WriteLine(fileText);
         }
     }
 
@@ -334,12 +334,12 @@ public class MainVoice : MonoBehaviour
         }
 
         //кнопка создания новой языковой
-        GameObject newCaseNextLanguage = Instantiate(prefabCaseVoice, prefabCaseVoice.transform.parent);
-        newCaseNextLanguage.GetComponent<RectTransform>().anchoredPosition = new Vector2(newCaseNextLanguage.GetComponent<RectTransform>().anchoredPosition.x, heightCase);
-        newCaseNextLanguage.GetComponent<Voice_ButtonLanguage>().StartComponent(true, -1, this);
-        newCaseNextLanguage.GetComponent<Interface_Button>().ColorChange(new Color(0.5f, 0.5f, 0.5f));
-        newCaseNextLanguage.SetActive(true);
-        casesVoice.Add(newCaseNextLanguage);
+        GameObject newCaseCreateVoice = Instantiate(prefabCaseVoice, prefabCaseVoice.transform.parent);
+        newCaseCreateVoice.GetComponent<RectTransform>().anchoredPosition = new Vector2(newCaseCreateVoice.GetComponent<RectTransform>().anchoredPosition.x, heightCase);
+        newCaseCreateVoice.GetComponent<Voice_ButtonLanguage>().StartComponent(true, -1, this);
+        newCaseCreateVoice.GetComponent<Interface_Button>().ColorChange(new Color(0.5f, 0.5f, 0.5f));
+        newCaseCreateVoice.SetActive(true);
+        casesVoice.Add(newCaseCreateVoice);
         heightCase -= 35;
 
         prefabCaseVoice.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(prefabCaseVoice.transform.parent.GetComponent<RectTransform>().sizeDelta.x, -heightCase + 35);
