@@ -249,9 +249,9 @@ public class MainLocation : MonoBehaviour
 
     //==================================================================================
 
-    public void Open(bool reason)
+    public void Open(bool open)
     {
-        if (reason)
+        if (open)
         {
             // One-time setup on the first Open. Later calls only refresh the counter and show the
             // panel.
@@ -432,12 +432,12 @@ public class MainLocation : MonoBehaviour
 
         //----------
 
-        //Диалоги: английские для сравнения/язык структуры диалогов
-        string[] strLinesENG = File.ReadAllLines(Main.mainPathData + "Languages/Russian/LocationDialogue Location" + location.ToString() + ".txt");
+        //Диалоги: русские для сравнения/язык структуры диалогов
+        string[] strLinesRUS = File.ReadAllLines(Main.mainPathData + "Languages/Russian/LocationDialogue Location" + location.ToString() + ".txt");
 
-        if (!System.IO.Directory.Exists(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString())) //проверка папки на существование
+        if (!Directory.Exists(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString())) //проверка папки на существование
         {
-            System.IO.Directory.CreateDirectory(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString());
+            Directory.CreateDirectory(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location.ToString());
         }
 
         //Диалоги: локализованные
@@ -447,9 +447,9 @@ public class MainLocation : MonoBehaviour
         string nameColor = "mita";
         Color nameColorToEdit = colorsPerson[0];
 
-        for (int i = 0; i < strLinesENG.Length; i++)
+        for (int i = 0; i < strLinesRUS.Length; i++)
         {
-            string noteLow = strLinesENG[i].ToLower();
+            string noteLow = strLinesRUS[i].ToLower();
             string noteLOC = strLinesLOC[i];      
             
             string comment = "";
@@ -483,18 +483,17 @@ public class MainLocation : MonoBehaviour
                     // These checks run in order and do not stop at a match, so the last match
                     // wins. For example, "// mitakind" also contains "// mita", and the later
                     // check turns "mita" into "kindmita".
-                    string text = noteLow.ToLower();
-                    if (text.Contains("// player") || text.Contains("- player")) { nameColor = "player"; }
-                    if (text.Contains("// mita")      || text.Contains("- mita")) { nameColor = "mita"; }
-                    if (text.Contains("// mitakind")  || text.Contains("- mitakind")) { nameColor = "kindmita"; }
-                    if (text.Contains("// mitacap")   || text.Contains("- mitacap"))  { nameColor = "cap"; }
-                    if (text.Contains("// mitabroke") || text.Contains("- mitabroke")) { nameColor = "brokemita"; }
-                    if (text.Contains("// mitashorthairs") || text.Contains("- mitashorthairs")) { nameColor = "shorthairs"; }
-                    if (text.Contains("// mitaghost") || text.Contains("- mitaghost")) { nameColor = "ghost"; }
-                    if (text.Contains("// mitadream") || text.Contains("- mitadream")) { nameColor = "dreammita"; }
-                    if (text.Contains("// mila") || text.Contains("- mila")) { nameColor = "mila"; }
-                    if (text.Contains("// lamping") || text.Contains("- lamping")) { nameColor = "lampinman"; }
-                    if (text.Contains("// mitafon") || text.Contains("- mitafon")) { nameColor = "mitafon"; }
+                    if (noteLow.Contains("// player") || noteLow.Contains("- player")) { nameColor = "player"; }
+                    if (noteLow.Contains("// mita")      || noteLow.Contains("- mita")) { nameColor = "mita"; }
+                    if (noteLow.Contains("// mitakind")  || noteLow.Contains("- mitakind")) { nameColor = "kindmita"; }
+                    if (noteLow.Contains("// mitacap")   || noteLow.Contains("- mitacap"))  { nameColor = "cap"; }
+                    if (noteLow.Contains("// mitabroke") || noteLow.Contains("- mitabroke")) { nameColor = "brokemita"; }
+                    if (noteLow.Contains("// mitashorthairs") || noteLow.Contains("- mitashorthairs")) { nameColor = "shorthairs"; }
+                    if (noteLow.Contains("// mitaghost") || noteLow.Contains("- mitaghost")) { nameColor = "ghost"; }
+                    if (noteLow.Contains("// mitadream") || noteLow.Contains("- mitadream")) { nameColor = "dreammita"; }
+                    if (noteLow.Contains("// mila") || noteLow.Contains("- mila")) { nameColor = "mila"; }
+                    if (noteLow.Contains("// lamping") || noteLow.Contains("- lamping")) { nameColor = "lampinman"; }
+                    if (noteLow.Contains("// mitafon") || noteLow.Contains("- mitafon")) { nameColor = "mitafon"; }
 
                     // The trailing comment is cut from the localized text, and " //" is tried
                     // first so the leading space goes with the comment, not the text. This runs
@@ -520,7 +519,7 @@ public class MainLocation : MonoBehaviour
                         noteLOC = noteLOC.Replace("[player]", "<color=silver>[player]</color>");
                     }                    
 
-                    GameObject oThis = Instantiate(prefabSoundCase, prefabSoundCase.transform.parent);
+                    GameObject newCase = Instantiate(prefabSoundCase, prefabSoundCase.transform.parent);
 
                     if (nameColor == "mita")       { nameColorToEdit = colorsPerson[0]; }
                     if (nameColor == "player")     { nameColorToEdit = colorsPerson[1]; }
@@ -536,8 +535,8 @@ public class MainLocation : MonoBehaviour
 
                     // The case gets two indices: i + 1 is the line number and the audio file name,
                     // and objectsCases.Count is its position in the list, which PlayDialogue uses.
-                    oThis.GetComponent<Location_CaseSound>().StartComponent(this, location.ToString(), yPosition, i + 1, this.objectsCases.Count, noteLOC, comment, nameColor, nameColorToEdit);
-                    objectsCases.Add(oThis);
+                    newCase.GetComponent<Location_CaseSound>().StartComponent(this, location.ToString(), yPosition, i + 1, this.objectsCases.Count, noteLOC, comment, nameColor, nameColorToEdit);
+                    objectsCases.Add(newCase);
 
                     // Cases are stacked 35 units apart starting at -5. With 3 cases yPosition ends
                     // at -110, so the content height set below is 115.
