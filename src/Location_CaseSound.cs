@@ -33,7 +33,7 @@ public class Location_CaseSound : MonoBehaviour, IPointerEnterHandler, IPointerE
     private Image imageNote; // если это не случай, то изображение не включаемо
     [SerializeField]
     private Image buttonPlay; // сама кнопка
-    private UnityEngine.UI.Image iconButtonReplace; // иконка кнопки, меняется в зависимости какое событие происходит
+    private Image iconButtonReplace; // иконка кнопки, меняется в зависимости какое событие происходит
     [SerializeField]
     private Interface_Button buttonNote, buttonReplace;
     public Image playSoundAmount;
@@ -84,7 +84,7 @@ public class Location_CaseSound : MonoBehaviour, IPointerEnterHandler, IPointerE
         }
         // The voice file path is built from the current folder and location plus the line index,
         // e.g. index 12 gives ".../LocationDialogue Location3/12.ogg" for location 3.
-        soundExists = System.IO.File.Exists(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location + "/" + index + ".ogg");
+        soundExists = File.Exists(Main.mainPathData + "LanguagesVoice/" + Main.nameFolderVoice + "/LocationDialogue Location" + Main.location + "/" + index + ".ogg");
         // какая иконка установлена новая замена звука есть или нету
         if (Main.replaceSound == true) {
             iconButtonReplace.sprite = spriteSoundReplaceThere;
@@ -92,20 +92,20 @@ public class Location_CaseSound : MonoBehaviour, IPointerEnterHandler, IPointerE
         } else {
             iconButtonReplace.sprite = spriteSoundReplaceNormal;
             if (soundExists == true) {
-                buttonPlay.GetComponent<Image>().sprite = spriteSoundExist;
+                buttonPlay.sprite = spriteSoundExist;
                 buttonReplace.gameObject.SetActive(true);
             }
             else {
-                buttonPlay.GetComponent<Image>().sprite = spriteSoundNotExist;
+                buttonPlay.sprite = spriteSoundNotExist;
                 buttonReplace.gameObject.SetActive(false);
             }
         }
 
         int c = Main.GetCase(nameLocation, index);
-        bool g = false;
+        bool marked = false;
         if (c != -1) {
             if (Main.caseMemory[c].note == true) {
-                g = true;
+                marked = true;
                 // Every refresh of a noted line adds one to the counter, which ClickNote takes
                 // into account.
                 Main.countLocationNote++;
@@ -122,16 +122,16 @@ public class Location_CaseSound : MonoBehaviour, IPointerEnterHandler, IPointerE
                 } else {
                     buttonNote.gameObject.SetActive(false);
                     buttonReplace.gameObject.SetActive(false);
-                    g = true;
+                    marked = true;
                     imageNote.color = new Color(1f, 0.6f, 0f, 0.1f);
                 }
             }
-            imageNote.enabled = g;
-            if (g == true) {
+            imageNote.enabled = marked;
+            if (marked == true) {
                 Main.ButtonPose(buttonNote, true);
             }
         }
-        if (c == -1 || g == false) {
+        if (c == -1 || marked == false) {
             imageNote.enabled = false;
             Main.ButtonPose(buttonNote, false);
         }
