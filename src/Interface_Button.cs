@@ -42,7 +42,7 @@ public class Interface_Button : MonoBehaviour, IPointerEnterHandler, IPointerExi
             started = true;
 
             img = GetComponent<Image>();
-            colorButton = GetComponent<Image>().color;
+            colorButton = img.color;
             // The idle state is the base color darkened by 0.2 per channel; hover restores the
             // full color.
             img.color = new Color(Mathf.Clamp(colorButton.r - 0.2f, 0f, 1f), Mathf.Clamp(colorButton.g - 0.2f, 0f, 1f), Mathf.Clamp(colorButton.b - 0.2f, 0f, 1f), 1);

@@ -71,7 +71,7 @@ public class Location_CaseSound : MonoBehaviour, IPointerEnterHandler, IPointerE
         nameLocation = _nameLocation;
         commentOriginal = _commentOriginal;
         rectMe = GetComponent<RectTransform>();
-        rectMe.anchoredPosition = new Vector2(GetComponent<RectTransform>().anchoredPosition.x, _yPos);
+        rectMe.anchoredPosition = new Vector2(rectMe.anchoredPosition.x, _yPos);
         textIndex.text = index + "";
         textDialogue.text = _dialogue + "";
         textDialogue.color = _color;
